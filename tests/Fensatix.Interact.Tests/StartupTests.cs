@@ -63,12 +63,24 @@ namespace Fensatix.Interact.Tests
 		}
 
 		[Fact]
-		public void MovedWindowIsRestoredAtNextStart()
+		public void MovedWindowIsRestoredAtNextStartButNotMinimized()
 		{
 			RunProgram(window => window.Location = new Point(120, 90));
+			RunProgram(window =>
+			{
+				window.WindowState = FormWindowState.Minimized;
+				for (int i = 0; i < 50 && window.WindowState != FormWindowState.Minimized; i++, Thread.Sleep(100))
+					Application.DoEvents();
+			});
 			Point restored = Point.Empty;
-			RunProgram(window => restored = window.Location);
+			FormWindowState state = FormWindowState.Minimized;
+			RunProgram(window =>
+			{
+				restored = window.Location;
+				state = window.WindowState;
+			});
 			Assert.Equal(new Point(120, 90), restored);
+			Assert.Equal(FormWindowState.Normal, state);
 		}
 
 		internal static Form[] OpenForms()

@@ -121,6 +121,8 @@ namespace Fensatix.Interact.UI.Framework
 
 		private void SaveDisplaySettings()
 		{
+			if (WindowState == FormWindowState.Minimized)
+				return;
 			Rectangle bounds = WindowState == FormWindowState.Normal ? Bounds : RestoreBounds;
 			displaySettingsSaver?.SaveSettings(
 				new WindowLayoutData { X = bounds.X, Y = bounds.Y, Width = bounds.Width, Height = bounds.Height, State = WindowState },
