@@ -49,7 +49,7 @@ namespace Fensatix.Interact.UI
 			Trace.Instance.TraceInformation("Sync Pipe URI:          " + IPCHelper.PipeNameUri);
 
 			var host = new ServiceHost(new FakeMessenger(system), new System.Uri(IPCHelper.PipeNameUri));
-			var serviceEndPoint = host.AddServiceEndpoint(typeof(SyncMessenger), new NetNamedPipeBinding(), IPCHelper.PipeNameExtension);
+			host.AddServiceEndpoint(typeof(SyncMessenger), new NetNamedPipeBinding(), IPCHelper.PipeNameExtension);
 
 			Trace.Instance.TraceInformation($"Sync Win32.NET.Pipe:   {IPCHelper.PipeNameUri}{IPCHelper.PipeNameExtension}");
 
