@@ -169,7 +169,7 @@ namespace App.Bootstrap
             /// Initializes a new instance of the <see cref="AlreadyInitializedException"/> class.
             /// </summary>
             public AlreadyInitializedException()
-                : base(string.Format("Waited {0} seconds for framework to initialize.", 30))
+                : base(string.Format("Waited {0} seconds for framework to initialize.", InitializeTimeoutMs / 1000))
             {
             }
         }
