@@ -138,9 +138,8 @@ namespace Fensatix.Interact.UI
         private void SetupUI(string msg)
         {
             this.picLogo.Image = UIResource.fensatix_logo_small_red_white_a;
-            FontHelper fHlp = FontHelper.Instance;
             lblCaption.ForeColor = ThemeSupport.FaintText;
-            lblCaption.Font = fHlp.CreateFont(System.Drawing.FontStyle.Regular, 10);
+            lblCaption.Font = FontHelper.Instance.CreateFont(System.Drawing.FontStyle.Regular, 10);
             lblCaption.Text = strCaption = msg;
             this.BackColor = ThemeSupport.WindowBackground;
             SetupControlWidth();
